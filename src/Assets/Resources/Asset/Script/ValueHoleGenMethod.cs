@@ -1,0 +1,5 @@
+using UnityEngine;
+
+class ValueHoleGenMethod : ValueEnum<TetrisModel.HoleGenMethod>
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+class ValueHoleGenType : ValueEnum<TetrisModel.HoleGenType>
+{
+}

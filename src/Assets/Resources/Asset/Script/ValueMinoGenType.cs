@@ -1,0 +1,5 @@
+using UnityEngine;
+
+class ValueMinoGenType : ValueEnum<TetrisModel.MinoGenType>
+{
+}

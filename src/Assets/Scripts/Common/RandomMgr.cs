@@ -1,0 +1,6 @@
+using System;
+
+namespace Common {
+    public class RandomMgr : Singleton<Random> {
+    }
+}

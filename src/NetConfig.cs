@@ -1,0 +1,6 @@
+using Common;
+
+class NetConfig : Config {
+	public NetConfig() : base() {
+	}
+}

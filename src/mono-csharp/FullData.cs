@@ -1,0 +1,25 @@
+namespace TetrisModel
+{
+    public struct FullData
+    {
+        public int m_mask;
+        public int m_count;
+
+        public void Add(int y)
+        {
+            this.m_mask |= (int) (((uint) 1) << (y & 0x1f));
+            this.m_count++;
+        }
+
+        public void Remove(int y)
+        {
+            this.m_mask &= (int) ~(((uint) 1) << (y & 0x1f));
+            this.m_count--;
+        }
+
+        public bool Full(int y)
+        {
+            return ((this.m_mask & (((uint) 1) << y)) != 0);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+namespace TetrisModel.Game
+{
+    using System;
+
+    public class Dig : Solo
+    {
+        private DigConfig m_digConfig;
+        private int m_sent;
+
+        public Dig(GameConfig gc) : base(gc)
+        {
+            this.m_digConfig = gc.m_digConfig;
+        }
+
+        public override void Reset()
+        {
+            base.Reset();
+            this.m_sent = 0;
+        }
+
+        public override void Update(float dt)
+        {
+            base.Update(dt);
+            int num = (int) (this.m_modelMain.m_playTime * 1000.0);
+            if ((num != 0) && (((this.m_sent * 0xea60) / num) < this.m_digConfig.m_apm))
+            {
+                Random instance = TetrisModel.Common.Singleton<Random>.Instance;
+                int count = instance.Next(this.m_digConfig.m_min, this.m_digConfig.m_max);
+                Input input = this.m_modelMain.m_input;
+                input.AddJunk(count);
+                this.m_sent += count;
+            }
+        }
+    }
+}
