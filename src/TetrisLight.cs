@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 using Common.Theme;
 
 class TetrisLight : MonoBehaviour, IThemeable {

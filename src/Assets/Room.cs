@@ -42,7 +42,7 @@ class Room : MonoBehaviour
 		});
 	}
 
-	private void ShowTuning(Tuning tuning)
+	private void ShowTuning(TetrisModel.Tuning tuning)
 	{
 		m_entryDelay.Interactable = false;
 		m_horizontalSpeed.Interactable = false;
@@ -99,8 +99,8 @@ class Room : MonoBehaviour
 		config.m_mode = Mode.NETSERVER;
 		Singleton<Config>.Instance = config.Clone() as Config;
 
-		Tuning tuning = config.m_gc.m_tuning;
-		NetConfig netConfig = config.m_gc.m_netConfig;
+		TetrisModel.Tuning tuning = config.m_gc.m_tuning;
+		TetrisModel.Net.NetConfig netConfig = config.m_gc.m_netConfig;
 		m_view.RPC("SCTuning", RPCMode.Others, Pkg.ToBytes(new PkgTuning(tuning)), Pkg.ToBytes(new PkgNetConfig(netConfig)));
 	}
 

@@ -6,7 +6,7 @@ using UE = UnityEngine.Events;
 using UEventTrigger = UnityEngine.EventSystems.EventTrigger;
 
 namespace Common {
-    public class UTools {
+    public static class UTools {
         public static void P(string format, params object[] args) {
             Debug.Log(string.Format(format, args));
         }
@@ -44,7 +44,7 @@ namespace Common {
         /// <summary>
         /// Add event trigger to game object.
         /// </summary>
-        public static void AddTrigger(GameObject obj, UnityEngine.EventSystems.EventTriggerType type, UE.UnityAction<UnityEngine.EventSystems.BaseEventData> cb) {
+        public static void AddTrigger(this GameObject obj, UnityEngine.EventSystems.EventTriggerType type, UE.UnityAction<UnityEngine.EventSystems.BaseEventData> cb) {
             var et = obj.GetComponent<UEventTrigger>();
             var en = new UEventTrigger.Entry();
             en.eventID = type;
@@ -56,14 +56,14 @@ namespace Common {
         /// <summary>
         /// Add event trigger to game object.
         /// </summary>
-        public static void AddTrigger(GameObject obj, UnityEngine.EventSystems.EventTriggerType type, Action cb) {
+        public static void AddTrigger(this GameObject obj, UnityEngine.EventSystems.EventTriggerType type, Action cb) {
             AddTrigger(obj, type, data => cb.Invoke());
         }
 
         /// <summary>
         /// Remove all event trigger from game object.
         /// </summary>
-        public static void ClearTrigger(GameObject obj) {
+        public static void ClearTrigger(this GameObject obj) {
             var et = obj.GetComponent<UEventTrigger>();
             et.triggers.Clear();
         }

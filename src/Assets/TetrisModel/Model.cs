@@ -10,7 +10,7 @@ namespace TetrisModel
 		// Tuning
 		public Tuning m_tuning;
 		// AI
-		public Robot m_robot;
+		public AI.Robot m_robot;
 		// Net
 		public Net.Net m_net;
 		// Mino generation strategy

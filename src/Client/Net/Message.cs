@@ -5,11 +5,11 @@ namespace TetrisModel.Net
 		public Tuning m_tuning;
 		
 		public PkgTuning() :
-			base(ID.TUNING)
+			base(ID.Tuning)
 		{}
 		
 		public PkgTuning(Tuning tuning) :
-			base(ID.TUNING)
+			base(ID.Tuning)
 		{
 			m_tuning = tuning;
 		}

@@ -25,7 +25,7 @@ class AttackAudio : MonoBehaviour {
         int clipIndex0 = Math.Min(a.m_combo, this.m_comboClips.Length - 1);
         if (clipIndex0 > 2) { return m_comboClips[clipIndex0]; }
         switch (a.m_attackType) {
-        case AttackType.kNormal: { return null; }
+        case AttackType.None: { return null; }
         default: { return m_attackClips[(int)a.m_attackType - 1]; }
         }
     }

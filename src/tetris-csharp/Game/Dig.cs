@@ -24,7 +24,7 @@ namespace TetrisModel.Game
             int num = (int) (this.m_modelMain.m_playTime * 1000.0);
             if ((num != 0) && (((this.m_sent * 0xea60) / num) < this.m_digConfig.m_apm))
             {
-                Random instance = TetrisModel.Common.Singleton<Random>.Instance;
+                Random instance = Common.Singleton<Random>.Instance;
                 int count = instance.Next(this.m_digConfig.m_min, this.m_digConfig.m_max);
                 Input input = this.m_modelMain.m_input;
                 input.AddJunk(count);

@@ -61,7 +61,7 @@ namespace TetrisModel.Game
         {
             this.m_modelMain.m_net.Push(p);
             this.m_modelSecondary.m_net.Push(p);
-            this.m_send(new Pkg(Pkg.ID.GameStart));
+            this.m_send(new Pkg(Pkg.ID.Ready));
         }
     }
 }

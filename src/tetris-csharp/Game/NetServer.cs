@@ -30,7 +30,7 @@ namespace TetrisModel.Game
                 holes[j] = this.m_clientHoleGen();
             }
             this.m_send(new PkgHoleResp(holes));
-            this.m_send(new Pkg(Pkg.ID.GameStart));
+            this.m_send(new Pkg(Pkg.ID.Ready));
         }
 
         private void ResetGen()

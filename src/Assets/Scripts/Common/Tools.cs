@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 
 namespace Common {
-    public class Tools {
+    public static class Tools {
         public static void Swap<T>(ref T a, ref T b) {
             T t = a; a = b; b = t;
         }
@@ -25,7 +25,7 @@ namespace Common {
         }
 
         // A -> void
-        public static void SafeApply<A>(Action<A> func, A a) {
+        public static void SafeApply<A>(this Action<A> func, A a) {
             if (func != null) {
                 func.Invoke(a);
             }
@@ -60,14 +60,14 @@ namespace Common {
             return func == null ? fallback : func.Invoke(a, b, c);
         }
 
-        public static IEnumerable<B> Map<A, B>(IEnumerable<A> args, Func<A, B> f) {
+        public static IEnumerable<B> Map<A, B>(this IEnumerable<A> args, Func<A, B> f) {
             IEnumerator<A> iter = args.GetEnumerator();
             while (iter.MoveNext()) {
                 yield return f.Invoke(iter.Current);
             }
         }
 
-        public static B[] Map<A, B>(A[] args, Func<A, B> f) {
+        public static B[] Map<A, B>(this A[] args, Func<A, B> f) {
             B[] result = new B[args.Length];
             for (int i = 0; i != args.Length; i++) {
                 result[i] = f.Invoke(args[i]);
@@ -98,7 +98,7 @@ namespace Common {
             return orig;
         }
 
-        public static IEnumerable<A> Filter<A>(IEnumerable<A> args, Func<A, bool> pred) {
+        public static IEnumerable<A> Filter<A>(this IEnumerable<A> args, Func<A, bool> pred) {
             IEnumerator<A> iter = args.GetEnumerator();
             while (iter.MoveNext()) {
                 if (pred.Invoke(iter.Current)) {

@@ -95,7 +95,7 @@ class Board : MonoBehaviour
         {
             Mino mino = situation.m_boardMino.m_minos[i, j];
             GameObject obj = m_view[i, j];
-            if (mino == Mino.Empty)
+            if (mino == Mino.None)
             {
                 obj.SetActive(false);
                 continue;

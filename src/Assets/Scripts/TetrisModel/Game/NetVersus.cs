@@ -1,8 +1,6 @@
 using System;
 using Common;
-using TetrisModel.Game.Util;
 using TetrisModel.Net;
-using UnityEngine.Assertions;
 
 namespace TetrisModel.Game {
     public abstract class NetVersus : Game {

@@ -1,5 +1,4 @@
 using Common;
-using TetrisModel.Game.Util;
 
 namespace TetrisModel.Game {
     public class VersusAI : Game {

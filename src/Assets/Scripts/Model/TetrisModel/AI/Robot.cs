@@ -70,7 +70,9 @@ namespace TetrisModel.AI
             if (m_st == null || m_st.m_steps == null)
                 return;
 
-            m_step = m_st.m_steps.Car();
+            // 复制: Brain 在线程池里重放同一个 Step
+            Step step = m_st.m_steps.Car();
+            m_step = new Step(step.m_locked, step.m_cs, step.m_hold);
             m_st.m_steps = m_st.m_steps.Cdr();
         }
 

@@ -62,7 +62,7 @@ namespace TetrisModel.AI
             Step s = sts.Car();
             Situation ss = s.m_nextS;
             LevelConfig c = m_e.Judge(ss, depth);
-            if (c.m_preCount == 0 || c.m_nextCount == 0 || ss.m_tetris.m_mino == Mino.Nil)
+            if (c.m_preCount == 0 || c.m_nextCount == 0 || ss.m_tetris.m_mino == Mino.None)
             {
                 if (bestSt.m_steps.Car().m_score < s.m_score)
                     bestSt.m_steps = sts;
@@ -79,7 +79,7 @@ namespace TetrisModel.AI
             {
                 ntS = s.Clone() as Situation;
                 ntS.Hold(null);
-                if (ntS.m_tetris.m_mino == Mino.Nil)
+                if (ntS.m_tetris.m_mino == Mino.None)
                     ntS = null;
                 else
                     ntS.LockTable();

@@ -1,0 +1,8 @@
+namespace TetrisModel.Net
+{
+	public enum Role
+	{
+		Local,
+		Proxy
+	}
+}

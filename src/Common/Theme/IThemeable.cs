@@ -1,0 +1,5 @@
+namespace Common.Theme {
+    public interface IThemeable {
+        void UpdateTheme();
+    }
+}
