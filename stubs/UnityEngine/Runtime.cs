@@ -104,7 +104,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (var b in Engine.Running()) if (b is Camera c) return c;
+				foreach (var root in Engine.Roots)
+				{
+					foreach (var c in root.GetComponentsInChildren<Camera>()) if (c.enabled && root.activeInHierarchy) return c;
+				}
 				return null;
 			}
 		}
