@@ -20,13 +20,17 @@ static class Scenes
 	static Dictionary<string, int> s_counts = new Dictionary<string, int>
 	{
 		{ "Keyboard.m_buttons", 9 }, { "Keyboard.m_texts", 9 }, { "Zone.m_sprits", 8 },
-		{ "BgmMgr.m_bgms", 2 },
+		{ "BgmMgr.m_bgms", 2 }, { "TetrisStable.m_previewView", 7 }, { "AttackAudio.m_comboClips", 5 },
+		{ "AttackAudio.m_attackClips", 13 }, { "InputZone.m_sprites", 8 }, { "ThemeSkybox.m_skyboxMats", 2 },
 	};
 	static Dictionary<string, string[]> s_labels = new Dictionary<string, string[]>
 	{
 		{ "Keyboard.m_buttons", new[] { "Left", "Right", "SoftDrop", "HardDrop", "AntiClockWise", "ClockWise", "Around", "Hold", "Pause" } },
 		{ "Zone.m_sprits", Enum.GetNames(typeof(InputType)) },
 		{ "BgmMgr.m_bgms", Enum.GetNames(typeof(BgmType)) },
+		{ "InputZone.m_sprites", Enum.GetNames(typeof(InputType)) },
+		{ "AttackAudio.m_attackClips", Enum.GetNames(typeof(TetrisModel.AttackType))[1..] },
+		{ "ThemeSkybox.m_skyboxMats", new[] { "LightSky", "DarkSky" } },
 	};
 	// min, max, min speed, max speed, acceleration, format
 	static Dictionary<string, object[]> s_ranges = new Dictionary<string, object[]>
@@ -44,6 +48,12 @@ static class Scenes
 		{ "m_apm", new object[] { 0, 300, 5, 100, 50, "{0}" } },
 		{ "m_min", new object[] { 1, 20, 1, 5, 2, "{0}" } },
 		{ "m_max", new object[] { 1, 20, 1, 5, 2, "{0}" } },
+	};
+	static Dictionary<string, object> s_values = new Dictionary<string, object>
+	{
+		{ "FieldShake.m_velocity", 40f }, { "FieldShake.m_resetFactor", 20f }, { "FieldShake.m_epsilon", 0.5f },
+		{ "Break.m_times", new[] { 0f, 0.1f, 0.3f } }, { "Break.m_sizes", new[] { 1f, 1.2f, 0f } },
+		{ "TetrisLight.m_intensities", new[] { 1f, 0.6f } }, { "Beam.m_duration", 0.5f },
 	};
 	// panel fields name the panel's component
 	static Dictionary<string, Type> s_panelTypes = new Dictionary<string, Type>
@@ -108,7 +118,92 @@ static class Scenes
 
 	static void BuildGame()
 	{
-		throw new NotSupportedException("the Game scene");
+		s_root = new GameObject("Game");
+		var canvas = Child("Canvas", s_root.transform);
+		var camera = BuildCommon();
+		var light = Make<TetrisLight>("Light", null, typeof(Light));
+
+		var game = s_root.AddComponent<Game>();
+		game.m_themeRoots = new[] { s_root, camera, light.gameObject };
+		var layout = s_root.AddComponent<Layout>();
+		layout.m_fieldVertMain = Field("FieldVertMain");
+		layout.m_fieldVertSecondary = Field("FieldVertSecondary");
+		layout.m_fieldHoriMain = Field("FieldHoriMain");
+		layout.m_fieldHoriSecondary = Field("FieldHoriSecondary");
+		layout.m_fieldPanel = FieldPanel("FieldPanel", canvas.transform);
+		layout.m_fieldPanelHoriMain = FieldPanel("FieldPanelHoriMain", canvas.transform);
+		layout.m_fieldPanelHoriSecondary = FieldPanel("FieldPanelHoriSecondary", canvas.transform);
+		Wire(layout);
+
+		var pause = s_root.AddComponent<PauseControl>();
+		pause.m_pauseMenu = Child("PauseMenu", canvas.transform);
+		pause.m_pauseMenu.SetActive(false);
+		foreach (var name in new[] { "m_resume", "m_reset", "m_quit" })
+		{
+			typeof(PauseControl).GetField(name).SetValue(pause, Create(typeof(Button), name, pause.m_pauseMenu.transform, pause));
+		}
+		Wire(pause);
+		foreach (var shown in new[] { pause.m_win, pause.m_lose, pause.m_ready, pause.m_go }) shown.SetActive(false);
+
+		Make<InputKeyboard>("InputKeyboard", s_root.transform);
+		var zone = s_root.AddComponent<InputZone>();
+		zone.m_zoneCanvas = Child("ZoneCanvas", canvas.transform);
+		zone.m_zoneCanvas.SetActive(false);
+		zone.m_zoneLeftPanel = Child("ZoneLeft", zone.m_zoneCanvas.transform);
+		zone.m_zoneRightPanel = Child("ZoneRight", zone.m_zoneCanvas.transform);
+		zone.m_zones = new GameObject[8];
+		for (int i = 0; i != 8; ++i) zone.m_zones[i] = (GameObject)Create(typeof(GameObject), "Zone" + i, (i < 4 ? zone.m_zoneLeftPanel : zone.m_zoneRightPanel).transform, null);
+		Wire(zone);
+		s_root.AddComponent<NetworkView>();
+		Wire(game);
+	}
+
+	// a field: the board and its views, inactive until Layout gives it a model
+	static Field Field(string name)
+	{
+		var go = Child(name, s_root.transform, typeof(AudioSource));
+		go.SetActive(false);
+		var field = go.AddComponent<Field>();
+		foreach (var t in new[] { typeof(Board), typeof(TetrisDrop), typeof(TetrisStable), typeof(Junk), typeof(FieldShake), typeof(AttackMessage), typeof(TetrisAudio), typeof(AttackAudio) })
+		{
+			Wire(go.AddComponent(t));
+		}
+		go.GetComponent<TetrisDrop>().m_shadowView.gameObject.SetActive(false);
+		return field;
+	}
+
+	static FieldPanel FieldPanel(string name, Transform parent)
+	{
+		var go = Child(name, parent);
+		go.SetActive(false);
+		var panel = go.AddComponent<FieldPanel>();
+		var infos = go.AddComponent<Infos>();
+		infos.m_infoBarValues = new Text[10];
+		for (int i = 0; i != 10; ++i) infos.m_infoBarValues[i] = Child("Value", Child(((Info)(i + 1)).ToString(), go.transform).transform, typeof(Text)).GetComponent<Text>();
+		Wire(panel);
+		Wire(infos);
+		return panel;
+	}
+
+	// one shape per Mino: a cube for each of its cells, around the piece's centre
+	static GameObject[] Shapes(Transform parent)
+	{
+		var shapes = new GameObject[9];
+		for (int i = 0; i != shapes.Length; ++i)
+		{
+			var mino = (TetrisModel.Mino)i;
+			shapes[i] = Child(mino.ToString(), parent);
+			shapes[i].SetActive(false);
+			if (mino == TetrisModel.Mino.None) continue;
+			var t = new TetrisModel.Tetris(mino == TetrisModel.Mino.Junk ? TetrisModel.Mino.O : mino, TetrisModel.Orient.N);
+			var center = t.Center();
+			foreach (var p in t.MinoPos())
+			{
+				Child("Cube", shapes[i].transform, typeof(MeshRenderer)).transform.localPosition = new Vector3((float)(p.m_x - center.m_x), (float)(p.m_y - center.m_y), 0);
+				if (mino == TetrisModel.Mino.Junk) break;
+			}
+		}
+		return shapes;
 	}
 
 	// objects both scenes hold: the USingletons keep the first of each
@@ -123,7 +218,7 @@ static class Scenes
 		var rotate = Make<Rotate>("Main Camera", null, typeof(Camera), typeof(Skybox));
 		rotate.m_speed = 0.05f;
 		rotate.m_angleEpsilon = 0.01f;
-		Make<ThemeSkybox>("Skybox", rotate.transform, typeof(Skybox)).m_skyboxMats = new[] { new Material { name = "LightSky" }, new Material { name = "DarkSky" } };
+		Make<ThemeSkybox>("Skybox", rotate.transform, typeof(Skybox));
 		return rotate.gameObject;
 	}
 
@@ -162,6 +257,8 @@ static class Scenes
 	{
 		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
+			object data;
+			if (s_values.TryGetValue(c.GetType().Name + "." + f.Name, out data)) f.SetValue(c, data);
 			if (f.DeclaringType.Assembly != typeof(Menu).Assembly || f.GetValue(c) != null) continue;
 			var v = Resolve(f, c);
 			if (v != null) f.SetValue(c, v);
@@ -172,6 +269,7 @@ static class Scenes
 	{
 		var t = f.FieldType;
 		var key = owner.GetType().Name + "." + f.Name;
+		if (key == "TetrisView.m_shapes") return Shapes(owner.transform);
 		if (t.IsArray)
 		{
 			int count;
@@ -187,7 +285,7 @@ static class Scenes
 			if (f.Name == "root") return s_root;
 			var name = f.Name.Substring(2);
 			if (name.EndsWith("Panel") && s_panels.ContainsKey(name.Substring(0, name.Length - 5))) return s_panels[name.Substring(0, name.Length - 5)];
-			if (name.EndsWith("Prefab") || name.EndsWith("Bar")) return Prefab(f.Name);
+			if (name.EndsWith("Prefab") || name == "languageBar" || name == "themeBar") return Prefab(f.Name);
 		}
 		if (t == typeof(Transform)) return Child(Label(f.Name), owner.transform).transform;
 		if (typeof(Component).IsAssignableFrom(t) && !typeof(Transform).IsAssignableFrom(t))
@@ -212,9 +310,9 @@ static class Scenes
 	// a new child for a field or an array element; art is blank and named
 	static object Create(Type t, string name, Transform parent, Component owner)
 	{
-		if (t == typeof(Sprite)) return new Sprite { name = name };
-		if (t == typeof(AudioClip)) return new AudioClip { name = name };
-		if (t == typeof(Material)) return new Material { name = name };
+		if (t == typeof(Sprite)) return new Sprite { name = Label(name) };
+		if (t == typeof(AudioClip)) return new AudioClip { name = Label(name) };
+		if (t == typeof(Material)) return new Material { name = Label(name) };
 		if (t == typeof(GameObject)) return Child(name, parent, typeof(Image), typeof(EventTrigger));
 		if (t == typeof(Button))
 		{
@@ -245,6 +343,15 @@ static class Scenes
 				break;
 			case "m_connectBarPrefab":
 				go = Make<ConnectBar>("ConnectBar", null, typeof(Image), typeof(Button)).gameObject;
+				break;
+			case "m_minoPrefab":
+				go = Child("Mino", null, typeof(MeshRenderer));
+				break;
+			case "m_breakPrefab":
+				go = Make<Break>("Break", null, typeof(MeshRenderer)).gameObject;
+				break;
+			case "m_beamPrefab":
+				go = Make<Beam>("Beam", null, typeof(MeshRenderer)).gameObject;
 				break;
 			case "m_chatMessagePrefab":
 				go = Make<ChatMessage>("ChatMessage", null, typeof(Text)).gameObject;

@@ -26,6 +26,7 @@ static class Show
 		if (top != null) Panel(top);
 		foreach (var b in Engine.Running())
 		{
+			if (b is Game game) Game(game);
 			if (b is Version v) Console.WriteLine("  version: " + v.m_text.text);
 			if (b is ChatMgr chat && chat.m_chatButton.gameObject.activeInHierarchy)
 			{
@@ -34,6 +35,122 @@ static class Show
 		}
 		foreach (var t in Texts(USingleton<ChatMgr>.InstanceComponent?.m_chatMessageList)) Console.WriteLine("chat: " + t);
 		foreach (var t in Texts(USingleton<Message>.InstanceComponent?.m_msgBarParent.gameObject)) Console.WriteLine("message: " + t);
+	}
+
+	static void Game(Game game)
+	{
+		var pause = game.GetComponent<PauseControl>();
+		var states = new List<string>();
+		foreach (var go in new[] { pause.m_ready, pause.m_go, pause.m_win, pause.m_lose }) if (go.activeSelf) states.Add(go.name.Substring(2).ToUpper());
+		Console.WriteLine(string.Format("== Game {0} ==  {1}", game.m_c.m_mode, string.Join(" ", states)));
+		if (pause.m_pauseMenu.activeSelf) Console.WriteLine("  PAUSED: m_resume [Resume] m_reset [Reset] m_quit [Quit]");
+		else if (pause.m_pause.gameObject.activeInHierarchy) Console.WriteLine("  m_pause [Pause]");
+		var layout = game.GetComponent<Layout>();
+		var fields = new List<List<string>>();
+		foreach (var f in new[] { layout.m_fieldVertMain, layout.m_fieldVertSecondary, layout.m_fieldHoriMain, layout.m_fieldHoriSecondary })
+		{
+			if (f.gameObject.activeSelf) fields.Add(Field(f));
+		}
+		// landscape: side by side; portrait: stacked
+		if (fields.Count == 2 && UnityEngine.Screen.width >= UnityEngine.Screen.height)
+		{
+			for (int i = 0; i != Math.Max(fields[0].Count, fields[1].Count); ++i)
+			{
+				Console.WriteLine((i < fields[0].Count ? fields[0][i] : "").PadRight(40) + (i < fields[1].Count ? fields[1][i] : ""));
+			}
+		}
+		else foreach (var lines in fields) foreach (var line in lines) Console.WriteLine(line);
+		foreach (var panel in new[] { layout.m_fieldPanel, layout.m_fieldPanelHoriMain, layout.m_fieldPanelHoriSecondary })
+		{
+			if (!panel.gameObject.activeSelf) continue;
+			var infos = panel.GetComponent<Infos>();
+			var figures = new List<string> { "time " + infos.m_time.text };
+			foreach (var value in infos.m_infoBarValues) if (value.transform.parent.gameObject.activeSelf) figures.Add(value.transform.parent.gameObject.name + " " + value.text);
+			Console.WriteLine(string.Format("  {0}: {1}", panel.gameObject.name, string.Join(", ", figures)));
+			foreach (var t in Texts(panel.m_msg.gameObject)) Console.WriteLine(string.Format("  {0} message: {1}", panel.gameObject.name, t));
+		}
+		if (AudioSource.g_played.Count > 0) Console.WriteLine("  sounds: " + string.Join(" ", AudioSource.g_played));
+		AudioSource.g_played.Clear();
+	}
+
+	// a view's cells: the active shape's cubes, turned and placed as the view stands
+	static List<Vector2> Cells(TetrisView view, out string mino)
+	{
+		var cells = new List<Vector2>();
+		mino = null;
+		if (!view.gameObject.activeInHierarchy) return cells;
+		var t = view.transform;
+		float angle = 2 * (float)Math.Atan2(t.localRotation.z, t.localRotation.w);
+		foreach (var shape in view.m_shapes)
+		{
+			if (!shape.activeSelf) continue;
+			mino = shape.name;
+			foreach (Transform cube in shape.transform)
+			{
+				var p = cube.localPosition;
+				float x = p.x * (float)Math.Cos(angle) - p.y * (float)Math.Sin(angle) + t.localPosition.x;
+				float y = p.x * (float)Math.Sin(angle) + p.y * (float)Math.Cos(angle) + t.localPosition.y;
+				cells.Add(new Vector2((float)Math.Round(x), (float)Math.Round(y)));
+			}
+		}
+		return cells;
+	}
+
+	static List<string> Field(Field f)
+	{
+		var lines = new List<string>();
+		var grid = new char[20, 10];
+		for (int y = 0; y != 20; ++y) for (int x = 0; x != 10; ++x) grid[y, x] = '.';
+		var board = f.GetComponent<Board>();
+		foreach (Transform child in board.transform)
+		{
+			var r = child.GetComponent<MeshRenderer>();
+			if (r == null || !child.gameObject.activeSelf || child.GetComponent<Break>() != null || child.GetComponent<Beam>() != null) continue;
+			int cx = (int)Math.Round(child.localPosition.x), cy = (int)Math.Round(child.localPosition.y);
+			grid[cy, cx] = Letter(f, r.material.color);
+		}
+		var drop = f.GetComponent<TetrisDrop>();
+		string mino;
+		foreach (var c in Cells(drop.m_ghostView, out mino)) if (c.y >= 0 && c.y < 20 && c.x >= 0 && c.x < 10) grid[(int)c.y, (int)c.x] = '+';
+		foreach (var c in Cells(drop.m_dropView, out mino)) if (c.y >= 0 && c.y < 20 && c.x >= 0 && c.x < 10) grid[(int)c.y, (int)c.x] = '@';
+		var stable = f.GetComponent<TetrisStable>();
+		string hold;
+		Cells(stable.m_holdView, out hold);
+		var next = new List<string>();
+		foreach (var view in stable.m_previewView) { string n; Cells(view, out n); next.Add(n ?? "-"); }
+		float junk = f.GetComponent<Junk>().m_junkBar.transform.localScale.y;
+		lines.Add(string.Format("  {0}", f.gameObject.name));
+		lines.Add(string.Format("  hold {0} next {1}", hold ?? "-", string.Join(" ", next)));
+		lines.Add(string.Format("  junk {0:F0} falling {1}", junk - 0.1f, mino ?? "-"));
+		for (int y = 19; y >= 0; --y)
+		{
+			var row = new char[10];
+			for (int x = 0; x != 10; ++x) row[x] = grid[y, x];
+			lines.Add("  |" + new string(row) + "|");
+		}
+		int breaks = 0, beams = 0;
+		foreach (Transform child in board.transform) if (child.GetComponent<Break>() != null) ++breaks;
+		foreach (Transform child in drop.transform) if (child.GetComponent<Beam>() != null) ++beams;
+		var effects = new List<string>();
+		if (breaks > 0) effects.Add("clear animation " + breaks);
+		if (beams > 0) effects.Add("drop beam");
+		if (drop.m_shadowView.gameObject.activeSelf) effects.Add("lock shadow");
+		if (mino != null && !drop.m_dropView.GetDefaultColor().Equals(drop.m_dropView.m_mrs[Convert.ToInt32(Enum.Parse(typeof(TetrisModel.Mino), mino))][0].material.color)) effects.Add("lock colour");
+		float shake = 2 * (float)Math.Atan2(f.transform.localRotation.y, f.transform.localRotation.w) * 180 / (float)Math.PI;
+		if (Math.Abs(shake) >= 1) effects.Add(string.Format("shake {0:F0}", shake));
+		lines.Add("  " + string.Join(", ", effects));
+		return lines;
+	}
+
+	// the mino whose colour a board cube wears
+	static char Letter(Field f, Color c)
+	{
+		var colors = f.m_display.m_minoColors;
+		for (int i = 1; i != colors.Length; ++i)
+		{
+			if (Math.Abs(colors[i].m_x - c.r) < 0.01 && Math.Abs(colors[i].m_y - c.g) < 0.01 && Math.Abs(colors[i].m_z - c.b) < 0.01) return i == 8 ? '#' : ((TetrisModel.Mino)i).ToString()[0];
+		}
+		return '?';
 	}
 
 	static List<string> Texts(GameObject go)
