@@ -112,7 +112,7 @@ static class Program
 			case "keydown": Input.Press(Key(arg), true); break;
 			case "keyup": Input.Press(Key(arg), false); break;
 			case "wait": Wait(double.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
-			case "show": Frame(); Show.Print(); break;
+			case "show": Frame(); Frame(); Show.Print(); break;
 			case "quit": Engine.Quitting = true; break;
 			default: Console.WriteLine("commands: click, type, press, down, up, drag, key, keydown, keyup, wait, show, quit"); break;
 		}

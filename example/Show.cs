@@ -33,6 +33,7 @@ static class Show
 				Console.WriteLine("  m_chatButton [Chat]" + (chat.m_inputPanel.activeSelf ? "  m_inputField: [" + chat.m_inputField.text + "] m_sendButton [Send]" : ""));
 			}
 		}
+		if (Camera.main != null) Console.WriteLine(string.Format("  camera angle {0:F2}", Camera.main.GetComponent<Rotate>().Angle));
 		foreach (var t in Texts(USingleton<ChatMgr>.InstanceComponent?.m_chatMessageList)) Console.WriteLine("chat: " + t);
 		foreach (var t in Texts(USingleton<Message>.InstanceComponent?.m_msgBarParent.gameObject)) Console.WriteLine("message: " + t);
 	}
@@ -45,6 +46,13 @@ static class Show
 		Console.WriteLine(string.Format("== Game {0} ==  {1}", game.m_c.m_mode, string.Join(" ", states)));
 		if (pause.m_pauseMenu.activeSelf) Console.WriteLine("  PAUSED: m_resume [Resume] m_reset [Reset] m_quit [Quit]");
 		else if (pause.m_pause.gameObject.activeInHierarchy) Console.WriteLine("  m_pause [Pause]");
+		var zone = game.GetComponent<InputZone>();
+		if (zone.m_zoneCanvas.activeSelf)
+		{
+			var zones = new List<string>();
+			for (int i = 0; i != zone.m_zones.Length; ++i) zones.Add(string.Format("m_zones[{0}] {1}", i, zone.m_zones[i].GetComponent<Image>().sprite.name));
+			Console.WriteLine("  " + string.Join(", ", zones));
+		}
 		var layout = game.GetComponent<Layout>();
 		var fields = new List<List<string>>();
 		foreach (var f in new[] { layout.m_fieldVertMain, layout.m_fieldVertSecondary, layout.m_fieldHoriMain, layout.m_fieldHoriSecondary })
@@ -69,7 +77,9 @@ static class Show
 			Console.WriteLine(string.Format("  {0}: {1}", panel.gameObject.name, string.Join(", ", figures)));
 			foreach (var t in Texts(panel.m_msg.gameObject)) Console.WriteLine(string.Format("  {0} message: {1}", panel.gameObject.name, t));
 		}
-		if (AudioSource.g_played.Count > 0) Console.WriteLine("  sounds: " + string.Join(" ", AudioSource.g_played));
+		var sounds = new List<string>();
+		foreach (var clip in new HashSet<string>(AudioSource.g_played)) sounds.Add(string.Format("{0} x{1}", clip, AudioSource.g_played.FindAll(c => c == clip).Count));
+		if (sounds.Count > 0) Console.WriteLine("  sounds: " + string.Join(", ", sounds));
 		AudioSource.g_played.Clear();
 	}
 
