@@ -235,15 +235,25 @@ static class Scenes
 	{
 		var go = new GameObject(name);
 		if (parent != null) go.transform.SetParent(parent, false);
-		foreach (var t in types) go.AddComponent(t);
+		foreach (var t in types) Strings(go.AddComponent(t));
 		return go;
 	}
 
 	static T Make<T>(string name, Transform parent, params Type[] types) where T : Component
 	{
 		var go = Child(name, parent, types);
-		var c = (T)go.AddComponent(typeof(T));
+		var c = (T)Strings(go.AddComponent(typeof(T)));
 		Wire(c);
+		return c;
+	}
+
+	// a scene holds empty strings, never null ones
+	static Component Strings(Component c)
+	{
+		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (f.FieldType == typeof(string) && f.GetValue(c) == null && f.DeclaringType.Assembly == typeof(Menu).Assembly) f.SetValue(c, "");
+		}
 		return c;
 	}
 
@@ -255,6 +265,7 @@ static class Scenes
 
 	static void Wire(Component c)
 	{
+		Strings(c);
 		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			object data;
@@ -322,7 +333,7 @@ static class Scenes
 		}
 		if (t == typeof(Localize)) return Child(name, parent, typeof(Text), typeof(Localize)).GetComponent<Localize>();
 		if (!typeof(Component).IsAssignableFrom(t)) return null;
-		var c = Child(name, parent).AddComponent(t);
+		var c = Strings(Child(name, parent).AddComponent(t));
 		if (c.GetType().Assembly == typeof(Menu).Assembly) Wire(c);
 		return c;
 	}

@@ -24,9 +24,9 @@ static class Show
 	{
 		var top = TopPanel();
 		if (top != null) Panel(top);
+		foreach (var b in Engine.Running()) if (b is Game game) Game(game);
 		foreach (var b in Engine.Running())
 		{
-			if (b is Game game) Game(game);
 			if (b is Version v) Console.WriteLine("  version: " + v.m_text.text);
 			if (b is ChatMgr chat && chat.m_chatButton.gameObject.activeInHierarchy)
 			{

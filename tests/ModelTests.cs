@@ -172,24 +172,32 @@ public class ModelTests
 		Assert.Equal(1, sec.m_win);
 	}
 
-	[Fact]
-	public void NetServerAndClientPlayTheSamePiecesThroughPackages()
+	// a server and a client game exchanging their packages' bytes, as Game.Send and Game.Recv do
+	static Action Joined(out NetServer server, out NetClient client)
 	{
 		Common.Singleton<Random>.Instance = new Random(3);
 		var toClient = new Queue<byte[]>();
 		var toServer = new Queue<byte[]>();
-		var server = new NetServer(new GameConfig(), p => toClient.Enqueue(Pkg.ToBytes(p)));
-		var client = new NetClient(new GameConfig(), p => toServer.Enqueue(Pkg.ToBytes(p)));
-		Action frames = () =>
+		var s = server = new NetServer(new GameConfig(), p => toClient.Enqueue(Pkg.ToBytes(p)));
+		var c = client = new NetClient(new GameConfig(), p => toServer.Enqueue(Pkg.ToBytes(p)));
+		return () =>
 		{
 			for (int i = 0; i != 6; ++i)
 			{
-				while (toClient.Count > 0) client.Recv(Pkg.FromBytes(toClient.Dequeue()));
-				while (toServer.Count > 0) server.Recv(Pkg.FromBytes(toServer.Dequeue()));
-				server.Update(Dt);
-				client.Update(Dt);
+				while (toClient.Count > 0) c.Recv(Pkg.FromBytes(toClient.Dequeue()));
+				while (toServer.Count > 0) s.Recv(Pkg.FromBytes(toServer.Dequeue()));
+				s.Update(Dt);
+				c.Update(Dt);
 			}
 		};
+	}
+
+	[Fact]
+	public void NetServerAndClientPlayTheSamePiecesThroughPackages()
+	{
+		NetServer server;
+		NetClient client;
+		var frames = Joined(out server, out client);
 		for (int i = 0; i != 50; ++i) frames();
 		Assert.NotNull(server.m_modelMain.m_situation.m_tetris);
 		Assert.NotNull(client.m_modelMain.m_situation.m_tetris);
@@ -208,5 +216,45 @@ public class ModelTests
 		for (int i = 0; i != 20; ++i) frames();
 		Assert.Equal(1, server.m_modelMain.m_win);
 		Assert.Equal(0, client.m_modelMain.m_win);
+	}
+
+	[Fact]
+	public void NetPauseResumeAndResetAgreeOnBothSides()
+	{
+		NetServer server;
+		NetClient client;
+		var frames = Joined(out server, out client);
+		for (int i = 0; i != 50; ++i) frames();
+		server.Pause();
+		frames();
+		double t = server.m_modelMain.m_playTime;
+		Assert.True(t > 0);
+		frames();
+		Assert.NotEqual(t, server.m_modelMain.m_playTime);
+		client.Pause();
+		frames();
+		t = server.m_modelMain.m_playTime;
+		double u = client.m_modelMain.m_playTime;
+		for (int i = 0; i != 5; ++i) frames();
+		Assert.Equal(t, server.m_modelMain.m_playTime);
+		Assert.Equal(u, client.m_modelMain.m_playTime);
+
+		client.Resume();
+		server.Resume();
+		for (int i = 0; i != 3; ++i) frames();
+		Assert.NotEqual(t, server.m_modelMain.m_playTime);
+		Assert.NotEqual(u, client.m_modelMain.m_playTime);
+
+		client.m_modelMain.m_input.HardDropDown();
+		for (int i = 0; i != 10; ++i) frames();
+		Assert.Equal(2, client.m_modelMain.m_piece);
+		client.Reset();
+		frames();
+		Assert.Equal(2, client.m_modelMain.m_piece);
+		server.Reset();
+		for (int i = 0; i != 50; ++i) frames();
+		Assert.Equal(1, client.m_modelMain.m_piece);
+		Assert.Equal(1, server.m_modelMain.m_piece);
+		Assert.Equal(server.m_modelMain.m_situation.m_preview.ToArray(), client.m_modelSecondary.m_situation.m_preview.ToArray());
 	}
 }

@@ -1,0 +1,70 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+// The network jobs, played between two running copies of the example on 127.0.0.1.
+public class NetworkTests
+{
+	static int FreePort()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	// the second copy starts a moment after the first
+	static string[] PlayBoth(string first, string second, params string[] args)
+	{
+		var server = Task.Run(() => new Player().Play(first, args));
+		Thread.Sleep(2000);
+		var client = new Player().Play(second, args);
+		return new[] { server.Result, client };
+	}
+
+	static string Drops(int count)
+	{
+		var s = new StringBuilder();
+		for (int i = 0; i != count; ++i) s.Append("key Space;wait 0.3;");
+		return s.ToString();
+	}
+
+	[Fact]
+	public void LanRoomHandshakeStartsANetVersusThatEndsWithATopOut()
+	{
+		int port = FreePort();
+		var o = PlayBoth(
+			"click m_network;click m_lan;click m_server;type m_port 80;click m_listen;wait 0.3;show;type m_port " + port + ";click m_listen;wait 0.3;show;wait 3.7;show;click m_start;wait 3;show;wait 9;show",
+			"click m_network;click m_lan;click m_client;type m_port " + FreePort() + ";click m_connect;wait 1;show;type m_port " + port + ";click m_connect;wait 1;show;click m_start;wait 3;show;" + Drops(14) + "show");
+		Assert.DoesNotContain("message: Listened", o[0].Substring(0, o[0].IndexOf("> type m_port " + port)));
+		Assert.Contains("message: Listened", o[0]);
+		Assert.Contains("message: 127.0.0.1 Connected", o[0]);
+		Assert.Contains("== Game NETSERVER ==", o[0]);
+		Assert.Contains("message: ConnectionFailed", o[1]);
+		Assert.Contains("m_horizontalSpeed: 40 (fixed)", o[1]);
+		Assert.Contains("== Game NETCLIENT ==", o[1]);
+		Assert.Matches(@"== Game NETCLIENT ==  LOSE", o[1]);
+		Assert.Matches(@"== Game NETSERVER ==  WIN", o[0]);
+		// the server saw the client's pieces lock in its second field
+		Assert.Matches(@"\|\.{10}\| +\|[^|]*[IOTSZJL][^|]*\|", o[0]);
+	}
+
+	[Fact]
+	public void MasterServerListsTheHostAndChatReachesBothCopies()
+	{
+		int ms = FreePort(), port = FreePort();
+		var o = PlayBoth(
+			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;click m_host;type m_port " + port + ";type m_name Alice;type m_comment good luck;click m_listen;wait 4;show;click m_chatButton;type m_inputField hi bob;click m_sendButton;wait 0.5;show;wait 1;show;wait 1;show;wait 1;show;wait 1;show",
+			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;wait 0.5;show;click Alice;wait 1.5;show;wait 1.5;show;click m_back;wait 0.5");
+		Assert.Contains("m_connectBarList: shown [Alice]", o[1]);
+		Assert.Contains("== Room ==", o[1]);
+		Assert.Contains("message: 127.0.0.1 Connected", o[0]);
+		Assert.Contains("chat: hi bob", o[0]);
+		Assert.Contains("chat: hi bob", o[1]);
+		Assert.Contains("message: 127.0.0.1 Disconnected", o[0]);
+	}
+}
