@@ -51,9 +51,12 @@ static class Program
 				Frame();
 				continue;
 			}
+			int loaded = Engine.LevelsLoaded;
 			try { Command(line.Trim()); }
 			catch (Exception e) { Console.WriteLine("! " + e.Message); }
 			Frame();
+			// a new scene shows itself before the player can act on it
+			if (loaded != Engine.LevelsLoaded) { Frame(); Frame(); }
 		}
 		return 0;
 	}
