@@ -77,6 +77,8 @@ static class Program
 
 	static void Command(string line)
 	{
+		int comment = line.IndexOf(" #");
+		if (comment >= 0) line = line.Substring(0, comment).Trim();
 		if (line.Length == 0 || line.StartsWith("#")) return;
 		Console.WriteLine("> " + line);
 		var parts = line.Split(' ', 2);
