@@ -76,10 +76,10 @@ namespace UnityEngine.UI
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
-		public static Selectable g_selected;
 
-		public void Select() { g_selected = this; }
-		public virtual void OnSelect(EventSystems.BaseEventData data) { g_selected = this; }
+		// focus is not kept: nothing here reads it
+		public void Select() { }
+		public virtual void OnSelect(EventSystems.BaseEventData data) { }
 	}
 
 	public class Button : Selectable
