@@ -75,6 +75,27 @@ static class Program
 		while (s_clock.Elapsed.TotalMilliseconds < end && !Engine.Quitting) Frame();
 	}
 
+	// lets the game run until the screen shows the pattern, then shows it
+	static void Until(string pattern, double seconds)
+	{
+		double end = s_clock.Elapsed.TotalMilliseconds + seconds * 1000;
+		while (s_clock.Elapsed.TotalMilliseconds < end && !Engine.Quitting)
+		{
+			Frame();
+			var screen = new System.IO.StringWriter();
+			var stdout = Console.Out;
+			Console.SetOut(screen);
+			Show.Print();
+			Console.SetOut(stdout);
+			if (System.Text.RegularExpressions.Regex.IsMatch(screen.ToString(), pattern, System.Text.RegularExpressions.RegexOptions.Multiline))
+			{
+				Console.Write(screen);
+				return;
+			}
+		}
+		Console.WriteLine("not seen: " + pattern);
+	}
+
 	static void Command(string line)
 	{
 		int comment = line.IndexOf(" #");
@@ -118,8 +139,14 @@ static class Program
 			case "keyup": Input.Press(Key(arg), false); break;
 			case "wait": Wait(double.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "show": Frame(); Frame(); Show.Print(); break;
+			case "until":
+				var until = arg.Split(' ');
+				double seconds = 0;
+				bool timed = until.Length > 1 && double.TryParse(until[until.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+				Until(timed ? arg.Substring(0, arg.LastIndexOf(' ')) : arg, timed ? seconds : 10);
+				break;
 			case "quit": Engine.Quitting = true; break;
-			default: Console.WriteLine("commands: click, type, press, down, up, drag, key, keydown, keyup, wait, show, quit"); break;
+			default: Console.WriteLine("commands: click, type, press, down, up, drag, key, keydown, keyup, wait, until, show, quit"); break;
 		}
 	}
 

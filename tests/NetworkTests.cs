@@ -38,15 +38,14 @@ public class NetworkTests
 	{
 		int port = FreePort();
 		var o = PlayBoth(
-			"click m_network;click m_lan;click m_server;type m_port 80;click m_listen;wait 0.3;show;type m_port " + port + ";click m_listen;wait 0.3;show;wait 3.7;show;click m_start;wait 3;show;wait 9;show",
-			"click m_network;click m_lan;click m_client;type m_port " + FreePort() + ";click m_connect;wait 1;show;type m_port " + port + ";click m_connect;wait 1;show;click m_start;wait 3;show;" + Drops(14) + "show");
+			"click m_network;click m_lan;click m_server;type m_port 80;click m_listen;wait 0.3;show;type m_port " + port + ";click m_listen;until Listened 5;until Connected 20;until m_start \\[Start\\]$ 20;click m_start;until NETSERVER 10;until WIN 40",
+			"click m_network;click m_lan;click m_client;type m_port " + FreePort() + ";click m_connect;until ConnectionFailed 5;type m_port " + port + ";click m_connect;until m_start \\[Start\\]$ 20;click m_start;until NETCLIENT 20;until GO 10;" + Drops(16) + "show");
 		Assert.DoesNotContain("message: Listened", o[0].Substring(0, o[0].IndexOf("> type m_port " + port)));
 		Assert.Contains("message: Listened", o[0]);
 		Assert.Contains("message: 127.0.0.1 Connected", o[0]);
 		Assert.Contains("== Game NETSERVER ==", o[0]);
 		Assert.Contains("message: ConnectionFailed", o[1]);
 		Assert.Contains("m_horizontalSpeed: 40 (fixed)", o[1]);
-		Assert.Contains("== Game NETCLIENT ==", o[1]);
 		Assert.Matches(@"== Game NETCLIENT ==  LOSE", o[1]);
 		Assert.Matches(@"== Game NETSERVER ==  WIN", o[0]);
 		// the server saw the client's pieces lock in its second field
@@ -58,8 +57,8 @@ public class NetworkTests
 	{
 		int ms = FreePort(), port = FreePort();
 		var o = PlayBoth(
-			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;click m_host;type m_port " + port + ";type m_name Alice;type m_comment good luck;click m_listen;wait 4;show;click m_chatButton;type m_inputField hi bob;click m_sendButton;wait 0.5;show;wait 1;show;wait 1;show;wait 1;show;wait 1;show",
-			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;wait 0.5;show;click Alice;wait 1.5;show;wait 1.5;show;click m_back;wait 0.5");
+			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;click m_host;type m_port " + port + ";type m_name Alice;type m_comment good luck;click m_listen;until Connected 20;click m_chatButton;type m_inputField hi bob;click m_sendButton;until chat: hi bob 5;until Disconnected 20",
+			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;until Alice 10;click Alice;until Room 10;until chat: hi bob 20;click m_back;wait 0.5");
 		Assert.Contains("m_connectBarList: shown [Alice]", o[1]);
 		Assert.Contains("== Room ==", o[1]);
 		Assert.Contains("message: 127.0.0.1 Connected", o[0]);

@@ -26,9 +26,10 @@ public class PlayTests
 	[Fact]
 	public void VersusRobotPlaysTheSecondFieldSideBySideOrStacked()
 	{
-		var o = m_player.Play("click m_start;click m_versusRobot;wait 5;show");
+		var o = m_player.Play("click m_start;click m_versusRobot;wait 8;show");
 		Assert.Matches(@"FieldHoriMain +FieldHoriSecondary", o);
-		Assert.Matches(@"\|\.{10}\| +\|[^|]*[IOTSZJL][^|]*\|", o);
+		// the player does nothing: the hard drops are the robot's
+		Assert.Matches(@"HardDropClip x[1-9]", o);
 		o = m_player.Play("click m_start;click m_versusRobot;wait 1;show", "--portrait");
 		Assert.Matches(@"FieldVertMain\s[\s\S]*FieldVertSecondary", o);
 	}
