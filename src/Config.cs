@@ -49,6 +49,8 @@ public class Config : Singleton<Config>, System.ICloneable {
 		ret.m_listenPort = m_listenPort;
 		ret.m_connectIP = m_connectIP;
 		ret.m_connectPort = m_connectPort;
+		ret.m_name = m_name;
+		ret.m_comment = m_comment;
 		ret.m_mode = m_mode;
 		ret.m_gc = m_gc;
 		return ret;

@@ -34,6 +34,7 @@ class TetrisView : MonoBehaviour {
 	public void SetTetris(Tetris t, bool smooth, bool centered) {
 		if (t == null) {
 			Mino = Mino.None;
+			m_targetTetris = null;
 			return;
 		}
 		if (m_targetTetris != null && t == m_targetTetris) {

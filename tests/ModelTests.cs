@@ -77,6 +77,13 @@ public class ModelTests
 		Assert.Equal(2, m.m_piece);
 		Assert.True(m.m_situation.m_boardMino.Empty(0));
 		Assert.Equal(Mino.None, m.m_situation.m_boardMino.m_minos[0, 0]);
+
+		// a piece that the board overlaps stays where it is
+		var pos = m.m_situation.m_tetris.m_pos;
+		for (int y = pos.m_y - 2; y <= pos.m_y + 2 && y < 20; ++y) Fill(m.m_situation, y);
+		m.m_input.LeftDown(); m.m_input.LeftUp();
+		game.Update(Dt);
+		Assert.True(pos == m.m_situation.m_tetris.m_pos);
 	}
 
 	[Fact]
@@ -146,6 +153,37 @@ public class ModelTests
 		}
 		Assert.True(game.m_modelMain.m_piece > 3);
 		Assert.True(game.m_modelSecondary.m_piece > 3);
+	}
+
+	// the Deep robot's first level searches its children in the pool, as Brain.SearchTask runs it
+	static TetrisModel.AI.Strategy SearchAsync(Situation s)
+	{
+		TetrisModel.AI.Strategy found = null;
+		var done = new ManualResetEventSlim();
+		Common.TT.Bind(new TetrisModel.AI.Searcher(TetrisModel.AI.EvaluatorType.Deep).SearchAsync(s, 0), (TetrisModel.AI.Strategy st) => { found = st; done.Set(); }).Run();
+		Assert.True(done.Wait(60000));
+		return found;
+	}
+
+	[Fact]
+	public void DeepRobotChoosesAsynchronouslyWhatItChoosesSynchronously()
+	{
+		var s = new Situation(new[] { Mino.T, Mino.S, Mino.Z, Mino.I, Mino.O, Mino.L, Mino.J, Mino.T });
+		for (int y = 0; y != 3; ++y) Fill(s, y, y * 3, y * 3 + 1);
+		s.Next(null);
+		var c = s.Clone() as Situation;
+		c.LockTable();
+		s.LockTable();
+		var sync = new TetrisModel.AI.Searcher(TetrisModel.AI.EvaluatorType.Deep).Search(c, 0);
+		var async = SearchAsync(s);
+		Assert.Equal(Common.LList<TetrisModel.AI.Step>.Length(sync.m_steps), Common.LList<TetrisModel.AI.Step>.Length(async.m_steps));
+		Assert.True(sync.m_steps.Car().m_locked == async.m_steps.Car().m_locked);
+
+		// no piece comes after the current one: no child has a move
+		s = new Situation(new[] { Mino.T, Mino.None, Mino.None, Mino.None, Mino.None, Mino.None, Mino.None, Mino.None });
+		s.Next(null);
+		s.LockTable();
+		Assert.Null(SearchAsync(s));
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -18,12 +19,12 @@ public class NetworkTests
 	}
 
 	// the second copy starts a moment after the first
-	static string[] PlayBoth(string first, string second, params string[] args)
+	static string[] PlayBoth(string first, string second, Player client = null, params string[] args)
 	{
 		var server = Task.Run(() => new Player().Play(first, args));
 		Thread.Sleep(2000);
-		var client = new Player().Play(second, args);
-		return new[] { server.Result, client };
+		var output = (client ?? new Player()).Play(second, args);
+		return new[] { server.Result, output };
 	}
 
 	static string Drops(int count)
@@ -56,14 +57,20 @@ public class NetworkTests
 	public void MasterServerListsTheHostAndChatReachesBothCopies()
 	{
 		int ms = FreePort(), port = FreePort();
+		// the client's own name and comment are kept through the room's config
+		var bob = new Player();
+		Directory.CreateDirectory(bob.m_data);
+		File.WriteAllText(Path.Combine(bob.m_data, "gameconfig.json"), "{\"m_name\": \"Bob\", \"m_comment\": \"hello\"}");
 		var o = PlayBoth(
 			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;click m_host;type m_port " + port + ";type m_name Alice;type m_comment good luck;click m_listen;until Connected 20;click m_chatButton;type m_inputField hi bob;click m_sendButton;until chat: hi bob 5;until Disconnected 20",
-			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;until Alice 10;click Alice;until Room 10;until chat: hi bob 20;click m_back;wait 0.5");
+			"click m_network;click m_ms;type m_port " + ms + ";click m_connect;until Alice 10;click Alice;until Room 10;until chat: hi bob 20;click m_back;wait 0.5;click m_back;click m_back;click m_lan;click m_client;type m_port " + FreePort() + ";click m_connect", bob);
 		Assert.Contains("m_connectBarList: shown [Alice]", o[1]);
 		Assert.Contains("== Room ==", o[1]);
 		Assert.Contains("message: 127.0.0.1 Connected", o[0]);
 		Assert.Contains("chat: hi bob", o[0]);
 		Assert.Contains("chat: hi bob", o[1]);
 		Assert.Contains("message: 127.0.0.1 Disconnected", o[0]);
+		Assert.Contains("\"m_name\": \"Bob\"", bob.Config);
+		Assert.Contains("\"m_comment\": \"hello\"", bob.Config);
 	}
 }

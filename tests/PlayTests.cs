@@ -53,6 +53,9 @@ public class PlayTests
 		Assert.Contains("m_pause [Pause]", After(o, "click m_resume"));
 		Assert.Contains("READY", After(o, "click m_reset"));
 		Assert.Contains("== Main ==", After(o, "click m_quit"));
+		// the same piece held again after a reset shows in the hold view
+		o = m_player.Play("click m_option;click m_tuning;click m_minoGenNext;click m_back;click m_back;click m_start;click m_solo;wait 2.4;key C;wait 0.2;key Escape;click m_reset;wait 2.4;key C;wait 0.2;show");
+		Assert.Contains("hold I next", After(o, "click m_reset"));
 	}
 
 	[Fact]

@@ -40,6 +40,7 @@ class MSClient : MonoBehaviour
 		if (err != NetworkConnectionError.NoError)
 		{
 			USingleton<Message>.InstanceComponent.Add(err.ToString(), 2.0f);
+			return;
 		}
 		m_menu.Push(m_roomPanel);
 	}

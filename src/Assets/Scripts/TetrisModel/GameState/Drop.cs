@@ -195,7 +195,7 @@ namespace TetrisModel.GameState {
                 if (situation.m_tetris.m_pos.m_y < targetPos.m_y) {
                     return Move(new Vec2(0, targetPos.m_y));
                 } else {
-                    return new Vec2();
+                    return situation.m_tetris.m_pos;
                 }
             }
             return index != -1 ? plot[index - 1] : plot[plot.Length - 1];

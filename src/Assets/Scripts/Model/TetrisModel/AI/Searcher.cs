@@ -33,9 +33,11 @@ namespace TetrisModel.AI
                     {
                         if (sts[i] == null)
                             continue;
-                        if (sts[j] == null || sts[j].m_steps.Car().m_score < sts[i].m_steps.Car().m_score)
+                        if (sts[j] == null || sts[j].m_steps.Last().m_score < sts[i].m_steps.Last().m_score)
                             j = i;
                     }
+                    if (sts[j] == null)
+                        return null;
                     return new Strategy(LList<Step>.Cons(nextSts[j], sts[j].m_steps), m_junk);
                 });
             });
