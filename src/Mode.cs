@@ -37,15 +37,15 @@ public enum InputType {
 
 // keys offered by the Keyboard panel, each equal to its KeyCode
 public enum UKeyboardCode {
-	Backspace = KeyCode.Backspace,
-	Tab = KeyCode.Tab,
-	Return = KeyCode.Return,
-	Escape = KeyCode.Escape,
-	Space = KeyCode.Space,
-	Alpha0 = KeyCode.Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-	A = KeyCode.A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-	UpArrow = KeyCode.UpArrow, DownArrow, RightArrow, LeftArrow,
-	RightShift = KeyCode.RightShift, LeftShift, RightControl, LeftControl,
+	Backspace = (int)KeyCode.Backspace,
+	Tab = (int)KeyCode.Tab,
+	Return = (int)KeyCode.Return,
+	Escape = (int)KeyCode.Escape,
+	Space = (int)KeyCode.Space,
+	Alpha0 = (int)KeyCode.Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+	A = (int)KeyCode.A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+	UpArrow = (int)KeyCode.UpArrow, DownArrow, RightArrow, LeftArrow,
+	RightShift = (int)KeyCode.RightShift, LeftShift, RightControl, LeftControl,
 }
 
 // indexes BgmMgr.m_bgms
