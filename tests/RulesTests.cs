@@ -73,9 +73,9 @@ public class RulesTests
 			return Lock(s, Mino.T, Orient.S, 3, 0, rotated, kicked);
 		};
 		var a = tspin(true, false, true);
-		Assert.Equal(AttackType.Dublespin, a.m_attackType);
+		Assert.Equal(AttackType.TSpinDouble, a.m_attackType);
 		Assert.Equal(4, a.m_attack);
-		Assert.Equal(AttackType.Tsinglespin, tspin(true, false, false).m_attackType);
+		Assert.Equal(AttackType.TSpinSingle, tspin(true, false, false).m_attackType);
 		Assert.Equal(AttackType.MiniTSpinSingle, tspin(true, true, false).m_attackType);
 		Assert.Equal(AttackType.Double, tspin(false, false, true).m_attackType);
 
@@ -86,7 +86,7 @@ public class RulesTests
 		Fill(s3, 2, 4);
 		Fill(s3, 3, 0, 1, 2, 3, 4);
 		a = Lock(s3, Mino.T, Orient.E, 3, 0, true);
-		Assert.Equal(AttackType.Trilespin, a.m_attackType);
+		Assert.Equal(AttackType.TSpinTriple, a.m_attackType);
 		Assert.Equal(6, a.m_attack);
 	}
 

@@ -26,10 +26,10 @@ namespace TetrisModel
 
         private bool AllClearAttack(Situation s)
         {
-            for (int i = 0; i != 20; i++)
+            for (int i = 0; i != BoardBit.SY; i++)
             {
-                uint num2 = s.m_boardBit.m_bits[i];
-                if ((num2 != uint.MaxValue) && (num2 != 0xfffff003))
+                uint bits = s.m_boardBit.m_bits[i];
+                if ((bits != BoardBit.FULL) && (bits != BoardBit.EMPTY))
                 {
                     return false;
                 }
@@ -39,10 +39,10 @@ namespace TetrisModel
 
         private int Attack()
         {
-            int num = 0;
-            num += g_scoreTable[(int) this.m_attackType];
-            num += this.m_allClear ? g_allClearScore : 0;
-            return (num + ((this.m_combo >= g_comboTable.Length) ? g_comboOverflow : g_comboTable[this.m_combo]));
+            int attack = 0;
+            attack += g_scoreTable[(int) this.m_attackType];
+            attack += this.m_allClear ? g_allClearScore : 0;
+            return (attack + ((this.m_combo >= g_comboTable.Length) ? g_comboOverflow : g_comboTable[this.m_combo]));
         }
 
         private int B2B(Situation s, bool tetrisAttack, bool tspinAttack)
@@ -81,35 +81,35 @@ namespace TetrisModel
 
         private AttackType ParseAttackType(Situation s, bool tetrisAttack, bool tspinAttack)
         {
-            AttackType none = AttackType.None;
+            AttackType attackType = AttackType.None;
             if (tetrisAttack)
             {
-                none = AttackType.Tetris;
+                attackType = AttackType.Tetris;
             }
             switch (s.m_fullData.m_count)
             {
                 case 1:
                     if (!tspinAttack)
                     {
-                        none = AttackType.Single;
+                        attackType = AttackType.Single;
                         break;
                     }
-                    none = s.m_wallKickedLastMove ? AttackType.MiniTSpinSingle : AttackType.Tsinglespin;
+                    attackType = s.m_wallKickedLastMove ? AttackType.MiniTSpinSingle : AttackType.TSpinSingle;
                     break;
 
                 case 2:
-                    none = tspinAttack ? AttackType.Dublespin : AttackType.Double;
+                    attackType = tspinAttack ? AttackType.TSpinDouble : AttackType.Double;
                     break;
 
                 case 3:
-                    none = tspinAttack ? AttackType.Trilespin : AttackType.Triple;
+                    attackType = tspinAttack ? AttackType.TSpinTriple : AttackType.Triple;
                     break;
             }
             if (this.m_b2b > 1)
             {
-                none++;
+                attackType++;
             }
-            return none;
+            return attackType;
         }
 
         private bool TetrisAttack(Situation s)
@@ -123,16 +123,16 @@ namespace TetrisModel
             {
                 return false;
             }
-            int num = 0;
+            int corners = 0;
             for (int i = 0; i != g_tcorner.Length; i++)
             {
-                Vec2 vec = s.m_tetris.m_pos + g_tcorner[i];
-                if ((((vec.m_x < 0) || (vec.m_y < 0)) || ((10 <= vec.m_x) || (20 <= vec.m_y))) || !s.m_boardBit.Empty(vec.m_y, vec.m_x))
+                Vec2 corner = s.m_tetris.m_pos + g_tcorner[i];
+                if ((((corner.m_x < 0) || (corner.m_y < 0)) || ((BoardBit.SX <= corner.m_x) || (BoardBit.SY <= corner.m_y))) || !s.m_boardBit.Empty(corner.m_y, corner.m_x))
                 {
-                    num++;
+                    corners++;
                 }
             }
-            return (num >= 3);
+            return (corners >= 3);
         }
     }
 }

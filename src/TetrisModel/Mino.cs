@@ -81,11 +81,11 @@ namespace TetrisModel
 		B2BTetris,
 		MiniTSpinSingle,
 		B2BMiniTSpinSingle,
-		Tsinglespin,
-		B2BTsinglespin,
-		Dublespin,
-		B2BDublespin,
-		Trilespin,
-		B2BTrilespin
+		TSpinSingle,
+		B2BTSpinSingle,
+		TSpinDouble,
+		B2BTSpinDouble,
+		TSpinTriple,
+		B2BTSpinTriple
 	}
 }
