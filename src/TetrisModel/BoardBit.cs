@@ -12,8 +12,8 @@ namespace TetrisModel
 
         public BoardBit()
         {
-            this.m_bits = new uint[20];
-            this.Fill(0, 20, 0xfffff003);
+            this.m_bits = new uint[SY];
+            this.Fill(0, SY, EMPTY);
         }
 
         public void Clear(FullData fd)
@@ -21,25 +21,25 @@ namespace TetrisModel
             if (fd.m_count != 0)
             {
                 int length = 0;
-                int num2 = 0;
-                while (num2 != 20)
+                int y = 0;
+                while (y != SY)
                 {
-                    if (!fd.Full(num2))
+                    if (!fd.Full(y))
                     {
-                        this.m_bits[length] = this.m_bits[num2];
+                        this.m_bits[length] = this.m_bits[y];
                         length++;
                     }
-                    num2++;
+                    y++;
                 }
-                this.Fill(length, 20, 0xfffff003);
+                this.Fill(length, SY, EMPTY);
             }
         }
 
         public object Clone()
         {
-            BoardBit num = new BoardBit();
-            Array.Copy(this.m_bits, num.m_bits, 20);
-            return num;
+            BoardBit board = new BoardBit();
+            Array.Copy(this.m_bits, board.m_bits, SY);
+            return board;
         }
 
         private uint Extend(uint raw, int dy, int px)
@@ -57,22 +57,22 @@ namespace TetrisModel
 
         public bool Empty()
         {
-            return Array.TrueForAll<uint>(this.m_bits, bit => bit == 0xfffff003);
+            return Array.TrueForAll<uint>(this.m_bits, bit => bit == EMPTY);
         }
 
         public bool Empty(int y)
         {
-            return (this.m_bits[y] == 0xfffff003);
+            return (this.m_bits[y] == EMPTY);
         }
 
         public bool Empty(int y, int x)
         {
-            return ((this.m_bits[y] & ((uint) 1 << (x + 2))) == 0);
+            return ((this.m_bits[y] & (1u << (x + 2))) == 0);
         }
 
         public bool Full(int y)
         {
-            return (this.m_bits[y] == uint.MaxValue);
+            return (this.m_bits[y] == FULL);
         }
 
         private void FillTetris(Tetris t, Func<uint, uint, uint> filler)
@@ -83,11 +83,11 @@ namespace TetrisModel
             Vec2 vec = t.VertRange();
             for (int i = vec.m_x; i <= vec.m_y; i++)
             {
-                int num5 = y + i;
-                if (num5 < 20)
+                int row = y + i;
+                if (row < SY)
                 {
                     uint bit = this.Extend(raw, i, px);
-                    this.m_bits[num5] = filler(this.m_bits[num5], bit);
+                    this.m_bits[row] = filler(this.m_bits[row], bit);
                 }
             }
         }
@@ -97,8 +97,8 @@ namespace TetrisModel
             FullData data = new FullData();
             Vec2 vec = t.VertRange();
             int y = t.m_pos.m_y;
-            int num2 = Math.Min(y + vec.m_y + 1, 20);
-            for (int i = y + vec.m_x; i != num2; i++)
+            int top = Math.Min(y + vec.m_y + 1, SY);
+            for (int i = y + vec.m_x; i != top; i++)
             {
                 if (this.Full(i))
                 {
@@ -110,29 +110,29 @@ namespace TetrisModel
 
         public int[] Heights()
         {
-            int[] numArray = new int[10];
-            uint num = 0xfffff003;
-            for (int i = 0x13; i >= 0; i--)
+            int[] heights = new int[SX];
+            uint above = EMPTY;
+            for (int i = SY - 1; i >= 0; i--)
             {
-                uint num3 = this.m_bits[i] & ~num;
-                if (num3 != 0)
+                uint tops = this.m_bits[i] & ~above;
+                if (tops != 0)
                 {
-                    for (int j = 0; j != 10; j++)
+                    for (int j = 0; j != SX; j++)
                     {
-                        if ((num3 & ((uint) 1 << (j + 2))) != 0)
+                        if ((tops & (1u << (j + 2))) != 0)
                         {
-                            numArray[j] = i + 1;
+                            heights[j] = i + 1;
                         }
                     }
                 }
-                num |= this.m_bits[i];
+                above |= this.m_bits[i];
             }
-            return numArray;
+            return heights;
         }
 
         public void Junk(int junk, HoleGenMethod method, Func<byte> holeGen)
         {
-            for (int i = (20 - junk) - 1; i >= 0; i--)
+            for (int i = (SY - junk) - 1; i >= 0; i--)
             {
                 this.m_bits[i + junk] = this.m_bits[i];
             }
@@ -140,21 +140,21 @@ namespace TetrisModel
             {
                 case HoleGenMethod.GenPerAttack:
                     {
-                        int num2 = holeGen();
+                        int hole = holeGen();
                         for (int k = junk - 1; k >= 0; k--)
                         {
-                            this.m_bits[k] = ~((uint) 1 << (num2 + 2));
+                            this.m_bits[k] = ~(1u << (hole + 2));
                         }
                         break;
                     }
                 case HoleGenMethod.GenPerLine:
                     {
-                        int num3 = junk - 1;
-                        while (num3 >= 0)
+                        int k = junk - 1;
+                        while (k >= 0)
                         {
-                            int num4 = holeGen();
-                            this.m_bits[num3] = ~((uint) 1 << (num4 + 2));
-                            num3--;
+                            int hole = holeGen();
+                            this.m_bits[k] = ~(1u << (hole + 2));
+                            k--;
                         }
                         break;
                     }
@@ -174,14 +174,14 @@ namespace TetrisModel
 
         public bool Valid(Tetris t)
         {
-            int num = t.m_pos.m_x;
-            int num2 = t.m_pos.m_y;
+            int x = t.m_pos.m_x;
+            int y = t.m_pos.m_y;
             Vec2 vec = t.HoriRange();
-            if ((num + vec.m_x) < 0)
+            if ((x + vec.m_x) < 0)
             {
                 return false;
             }
-            if ((num + vec.m_y) >= 10)
+            if ((x + vec.m_y) >= SX)
             {
                 return false;
             }
@@ -189,17 +189,17 @@ namespace TetrisModel
             uint raw = t.Bit();
             for (int i = vec2.m_x; i <= vec2.m_y; i++)
             {
-                int num4 = num2 + i;
-                if (num4 >= 20)
+                int row = y + i;
+                if (row >= SY)
                 {
                     continue;
                 }
-                if (num4 < 0)
+                if (row < 0)
                 {
                     return false;
                 }
-                uint num5 = this.Extend(raw, i, num);
-                if ((this.m_bits[num4] & num5) != 0)
+                uint bit = this.Extend(raw, i, x);
+                if ((this.m_bits[row] & bit) != 0)
                 {
                     return false;
                 }

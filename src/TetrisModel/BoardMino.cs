@@ -10,7 +10,7 @@ namespace TetrisModel
 
         public BoardMino()
         {
-            this.m_minos = new Mino[20, 10];
+            this.m_minos = new Mino[SY, SX];
         }
 
         public void Clear(FullData fd)
@@ -18,15 +18,15 @@ namespace TetrisModel
             if (fd.m_count != 0)
             {
                 int length = 0;
-                for (int i = 0; i != 20; i++)
+                for (int i = 0; i != SY; i++)
                 {
                     if (!fd.Full(i))
                     {
-                        Array.Copy(this.m_minos, i * 10, this.m_minos, length * 10, 10);
+                        Array.Copy(this.m_minos, i * SX, this.m_minos, length * SX, SX);
                         length++;
                     }
                 }
-                Array.Clear(this.m_minos, length * 10, (20 - length) * 10);
+                Array.Clear(this.m_minos, length * SX, (SY - length) * SX);
             }
         }
 
@@ -39,7 +39,7 @@ namespace TetrisModel
 
         public bool Empty()
         {
-            for (int i = 0; i != 20; i++)
+            for (int i = 0; i != SY; i++)
             {
                 if (!this.Empty(i))
                 {
@@ -51,7 +51,7 @@ namespace TetrisModel
 
         public bool Empty(int y)
         {
-            for (int i = 0; i != 10; i++)
+            for (int i = 0; i != SX; i++)
             {
                 if (this.m_minos[y, i] != Mino.None)
                 {
@@ -68,7 +68,7 @@ namespace TetrisModel
 
         public bool Full(int y)
         {
-            for (int i = 0; i != 10; i++)
+            for (int i = 0; i != SX; i++)
             {
                 if (this.m_minos[y, i] == Mino.None)
                 {
@@ -83,8 +83,8 @@ namespace TetrisModel
             FullData data = new FullData();
             Vec2 vec = t.VertRange();
             int y = t.m_pos.m_y;
-            int num2 = Math.Min(y + vec.m_y + 1, 20);
-            for (int i = y + vec.m_x; i != num2; i++)
+            int top = Math.Min(y + vec.m_y + 1, SY);
+            for (int i = y + vec.m_x; i != top; i++)
             {
                 if (this.Full(i))
                 {
@@ -96,38 +96,38 @@ namespace TetrisModel
 
         public int[] Heights()
         {
-            int[] numArray = new int[10];
-            for (int i = 0; i != 10; i++)
+            int[] heights = new int[SX];
+            for (int i = 0; i != SX; i++)
             {
-                for (int j = 0x13; j >= 0; j--)
+                for (int j = SY - 1; j >= 0; j--)
                 {
                     if (this.m_minos[j, i] != Mino.None)
                     {
-                        numArray[i] = j + 1;
+                        heights[i] = j + 1;
                         break;
                     }
                 }
             }
-            return numArray;
+            return heights;
         }
 
         public void Junk(int junk, HoleGenMethod method, Func<byte> holeGen)
         {
-            for (int i = (20 - junk) - 1; i >= 0; i--)
+            for (int i = (SY - junk) - 1; i >= 0; i--)
             {
-                Array.Copy(this.m_minos, i * 10, this.m_minos, (i + junk) * 10, 10);
+                Array.Copy(this.m_minos, i * SX, this.m_minos, (i + junk) * SX, SX);
             }
             int index = junk - 1;
             switch (method)
             {
                 case HoleGenMethod.GenPerAttack:
                     {
-                        int num3 = holeGen();
+                        int hole = holeGen();
                         while (index >= 0)
                         {
-                            for (int j = 0; j != 10; j++)
+                            for (int j = 0; j != SX; j++)
                             {
-                                this.m_minos[index, j] = (j == num3) ? Mino.None : Mino.Junk;
+                                this.m_minos[index, j] = (j == hole) ? Mino.None : Mino.Junk;
                             }
                             index--;
                         }
@@ -135,15 +135,15 @@ namespace TetrisModel
                     }
                 case HoleGenMethod.GenPerLine:
                     {
-                        int num4 = junk - 1;
-                        while (num4 >= 0)
+                        int row = junk - 1;
+                        while (row >= 0)
                         {
-                            int num5 = holeGen();
-                            for (int k = 0; k != 10; k++)
+                            int hole = holeGen();
+                            for (int k = 0; k != SX; k++)
                             {
-                                this.m_minos[num4, k] = (k == num5) ? Mino.None : Mino.Junk;
+                                this.m_minos[row, k] = (k == hole) ? Mino.None : Mino.Junk;
                             }
-                            num4--;
+                            row--;
                         }
                         break;
                     }
@@ -155,7 +155,7 @@ namespace TetrisModel
             foreach (Vec2 vec in t.MinoPos())
             {
                 Vec2 vec2 = t.m_pos + vec;
-                if (vec2.m_y < 20)
+                if (vec2.m_y < SY)
                 {
                     this.m_minos[vec2.m_y, vec2.m_x] = t.m_mino;
                 }
@@ -168,7 +168,7 @@ namespace TetrisModel
             foreach (Vec2 vec in t.MinoPos())
             {
                 Vec2 vec2 = t.m_pos + vec;
-                if (vec2.m_y < 20)
+                if (vec2.m_y < SY)
                 {
                     this.m_minos[vec2.m_y, vec2.m_x] = Mino.None;
                 }
@@ -182,15 +182,14 @@ namespace TetrisModel
             {
                 return false;
             }
-            if ((r.m_pos.m_x + vec.m_y) >= 10)
+            if ((r.m_pos.m_x + vec.m_y) >= SX)
             {
                 return false;
             }
-            Vec2[] vecArray = r.MinoPos();
-            foreach (Vec2 vec2 in vecArray)
+            foreach (Vec2 vec2 in r.MinoPos())
             {
                 Vec2 vec3 = r.m_pos + vec2;
-                if (vec3.m_y >= 20)
+                if (vec3.m_y >= SY)
                 {
                     continue;
                 }

@@ -12,20 +12,20 @@ namespace TetrisModel
 
         public static Vec2[] PlotOctantZero(Vec2 p)
         {
-            Vec2[] vecArray = new Vec2[p.m_x + 1];
-            int num = 0;
-            int num2 = 0;
+            Vec2[] points = new Vec2[p.m_x + 1];
+            int y = 0;
+            int error = 0;
             for (int i = 0; i <= p.m_x; i++)
             {
-                vecArray[i] = new Vec2(i, num);
-                num2 += p.m_y;
-                if ((2 * num2) > p.m_x)
+                points[i] = new Vec2(i, y);
+                error += p.m_y;
+                if ((2 * error) > p.m_x)
                 {
-                    num++;
-                    num2 -= p.m_x;
+                    y++;
+                    error -= p.m_x;
                 }
             }
-            return vecArray;
+            return points;
         }
 
         public static int Octant(Vec2 pos)

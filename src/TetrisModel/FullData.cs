@@ -7,19 +7,19 @@ namespace TetrisModel
 
         public void Add(int y)
         {
-            this.m_mask |= (int) (((uint) 1) << (y & 0x1f));
+            this.m_mask |= 1 << y;
             this.m_count++;
         }
 
         public void Remove(int y)
         {
-            this.m_mask &= (int) ~(((uint) 1) << (y & 0x1f));
+            this.m_mask &= ~(1 << y);
             this.m_count--;
         }
 
         public bool Full(int y)
         {
-            return ((this.m_mask & (((uint) 1) << y)) != 0);
+            return ((this.m_mask & (1 << y)) != 0);
         }
     }
 }
