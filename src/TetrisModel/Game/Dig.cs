@@ -21,13 +21,11 @@ namespace TetrisModel.Game
         public override void Update(float dt)
         {
             base.Update(dt);
-            int num = (int) (this.m_modelMain.m_playTime * 1000.0);
-            if ((num != 0) && (((this.m_sent * 0xea60) / num) < this.m_digConfig.m_apm))
+            int ms = (int) (this.m_modelMain.m_playTime * 1000.0);
+            if ((ms != 0) && (((this.m_sent * 60000) / ms) < this.m_digConfig.m_apm))
             {
-                Random instance = Common.Singleton<Random>.Instance;
-                int count = instance.Next(this.m_digConfig.m_min, this.m_digConfig.m_max);
-                Input input = this.m_modelMain.m_input;
-                input.AddJunk(count);
+                int count = Common.Singleton<Random>.Instance.Next(this.m_digConfig.m_min, this.m_digConfig.m_max);
+                this.m_modelMain.m_input.AddJunk(count);
                 this.m_sent += count;
             }
         }

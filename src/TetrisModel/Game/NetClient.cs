@@ -35,7 +35,7 @@ namespace TetrisModel.Game
             {
                 this.m_send(new PkgHoleReq(this.m_holeGenBuf.Capacity - this.m_holeGenBuf.Size));
             }
-            return ((this.m_holeGenBuf.Size == 0) ? ((byte) this.m_holeGenFallback()) : ((byte) this.m_holeGenBuf.Gen()));
+            return ((this.m_holeGenBuf.Size == 0) ? this.m_holeGenFallback() : this.m_holeGenBuf.Gen());
         }
 
         protected override Mino MinoGen()

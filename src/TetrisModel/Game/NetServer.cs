@@ -13,7 +13,7 @@ namespace TetrisModel.Game
         public NetServer(GameConfig gc, Action<Pkg> send) : base(gc, send)
         {
             this.ResetGen();
-            this.m_modelMain.m_output.m_onInit += new Action(this.Init);
+            this.m_modelMain.m_output.m_onInit += this.Init;
         }
 
         private void Init()
@@ -35,12 +35,12 @@ namespace TetrisModel.Game
 
         private void ResetGen()
         {
-            Tee<Mino>[] teeArray = Tee<Mino>.Create(MinoGenMgr.Create(this.m_gc.m_tuning.m_minoGenType), 2);
-            this.m_serverMinoGen = new Func<Mino>(teeArray[0].Gen);
-            this.m_clientMinoGen = new Func<Mino>(teeArray[1].Gen);
-            Tee<byte>[] teeArray2 = Tee<byte>.Create(HoleGenMgr.Create(this.m_gc.m_tuning.m_holeGenType), 2);
-            this.m_serverHoleGen = new Func<byte>(teeArray2[0].Gen);
-            this.m_clientHoleGen = new Func<byte>(teeArray2[1].Gen);
+            Tee<Mino>[] minoGens = Tee<Mino>.Create(MinoGenMgr.Create(this.m_gc.m_tuning.m_minoGenType), 2);
+            this.m_serverMinoGen = minoGens[0].Gen;
+            this.m_clientMinoGen = minoGens[1].Gen;
+            Tee<byte>[] holeGens = Tee<byte>.Create(HoleGenMgr.Create(this.m_gc.m_tuning.m_holeGenType), 2);
+            this.m_serverHoleGen = holeGens[0].Gen;
+            this.m_clientHoleGen = holeGens[1].Gen;
         }
 
         protected override void DoReset()
