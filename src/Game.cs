@@ -78,7 +78,7 @@ class Game : MonoBehaviour
 
         var c = new Config();
 
-        LocalizeMgr.LocalizeDataPath = "localize.json";
+        LocalizeMgr.LocalizeDataPath = Global.g_localizeDataPath;
         LocalizeMgr.Instance.Language = "English";
 
         ThemeMgr.Instance.ThemeIndex = 0;

@@ -47,7 +47,7 @@ class LanClient : MonoBehaviour
 
 	void OnConnectedToServer()
 	{
-		string str = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate("Connected");
+		string str = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate(Global.g_connectedKey);
 		USingleton<Message>.InstanceComponent.Add(str, 2.0f);
 
 		m_menu.Push(m_roomPanel);

@@ -46,13 +46,13 @@ class LanServer : MonoBehaviour
 
 	void OnServerInitialized()
 	{
-		string str = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate("Listened");
+		string str = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate(Global.g_listenedKey);
 		USingleton<Message>.InstanceComponent.Add(str, 2.0f);
 	}
 
 	void OnPlayerConnected(NetworkPlayer player)
 	{
-		string str_connect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate("Connected");
+		string str_connect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate(Global.g_connectedKey);
 		string log = string.Format("{0} {1}", player.ipAddress, str_connect);
 		USingleton<Message>.InstanceComponent.Add(log, 2.0f);
 

@@ -31,7 +31,7 @@ class MSClient : MonoBehaviour
 	{
 		UTools.DestroyAllChildren(m_connectBarList);
 		MasterServer.ClearHostList();
-		MasterServer.RequestHostList("bravetra.TetrisPure");
+		MasterServer.RequestHostList(Global.g_gameType);
 	}
 
 	private void Connect(HostData data)

@@ -46,12 +46,12 @@ class MSServer : MonoBehaviour
 		if (err != NetworkConnectionError.NoError)
 			USingleton<Message>.InstanceComponent.Add(err.ToString(), 2.0f);
 
-		MasterServer.RegisterHost("bravetra.TetrisPure", m_name.text, m_comment.text);
+		MasterServer.RegisterHost(Global.g_gameType, m_name.text, m_comment.text);
 	}
 
 	void OnPlayerConnected(NetworkPlayer player)
 	{
-		string str_connect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate("Connected");
+		string str_connect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate(Global.g_connectedKey);
 		string log = string.Format("{0} {1}", player.ipAddress, str_connect);
 		USingleton<Message>.InstanceComponent.Add(log, 2.0f);
 

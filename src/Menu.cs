@@ -28,7 +28,7 @@ class Menu : MonoBehaviour
 	{
 		try
 		{
-			m_configData.StorePersist("gameconfig.json", Singleton<Config>.Instance);
+			m_configData.StorePersist(Global.g_gameConfigDataPath, Singleton<Config>.Instance);
 		}
 		catch (Exception)
 		{
@@ -40,7 +40,7 @@ class Menu : MonoBehaviour
 	{
 		try
 		{
-			Singleton<Config>.Instance = m_configData.LoadPersist("gameconfig.json");
+			Singleton<Config>.Instance = m_configData.LoadPersist(Global.g_gameConfigDataPath);
 		}
 		catch (Exception)
 		{
@@ -104,7 +104,7 @@ class Menu : MonoBehaviour
 		m_configData = new UJsonData<Config>();
 		LoadConfig();
 
-		LocalizeMgr.LocalizeDataPath = "localize.json";
+		LocalizeMgr.LocalizeDataPath = Global.g_localizeDataPath;
 		Singleton<LocalizeMgr>.Instance.LanguageIndex = Singleton<Config>.Instance.m_languageIndex;
 
 		ThemeMgr themeMgr = Singleton<ThemeMgr>.Instance;

@@ -80,7 +80,7 @@ class Room : MonoBehaviour
 
 	void OnPlayerDisconnected(NetworkPlayer player)
 	{
-		string str_disconnect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate("Disconnected");
+		string str_disconnect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate(Global.g_disConnectedKey);
 		string log = string.Format("{0} {1}", player.ipAddress, str_disconnect);
 		USingleton<Message>.InstanceComponent.Add(log, 2.0f);
 			
@@ -89,7 +89,7 @@ class Room : MonoBehaviour
 
 	void OnDisconnectedFromServer(NetworkDisconnection info)
 	{
-		string str_disconnect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate("Disconnected");
+		string str_disconnect = Singleton<Common.Localize.LocalizeMgr>.Instance.Translate(Global.g_disConnectedKey);
 		USingleton<Message>.InstanceComponent.Add(str_disconnect, 2.0f);
 	}
 
