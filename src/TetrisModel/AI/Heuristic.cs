@@ -158,20 +158,20 @@ namespace TetrisModel.AI
             // 洞行空间不够
             for (int k = 2; k != 4; ++k)
             {
-                int kk = j - k;
-                int kkk = j + k;
-                if (kk >= 0 && board.Empty(i, kk))
+                int kLeft = j - k;
+                int kRight = j + k;
+                if (kLeft >= 0 && board.Empty(i, kLeft))
                     return 0;
-                if (kkk < 10 && board.Empty(i, kkk))
+                if (kRight < 10 && board.Empty(i, kRight))
                     return 0;
             }
             for (int k = 1; k != 5; ++k)
             {
-                int kk = j - k;
-                int kkk = j + k;
-                if (kk >= 0 && board.Empty(i - 1, kk))
+                int kLeft = j - k;
+                int kRight = j + k;
+                if (kLeft >= 0 && board.Empty(i - 1, kLeft))
                     return 0;
-                if (kkk < 10 && board.Empty(i - 1, kkk))
+                if (kRight < 10 && board.Empty(i - 1, kRight))
                     return 0;
             }
             return 1;

@@ -54,7 +54,7 @@ namespace TetrisModel.AI
             }
         }
 
-        private void PopStategy()
+        private void PopStrategy()
         {
             if (m_st != null && m_st.m_steps != null)
                 return;
@@ -66,7 +66,7 @@ namespace TetrisModel.AI
             if (m_step != null)
                 return;
 
-            PopStategy();
+            PopStrategy();
             if (m_st == null || m_st.m_steps == null)
                 return;
 
