@@ -21,7 +21,7 @@ class Layout : MonoBehaviour
 
     void Start()
     {
-        var m = base.GetComponent<Game>();
+        var m = GetComponent<Game>();
         m_c = m.m_c;
         m_game = m.m_game;
 

@@ -2,7 +2,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The Menu scene's jobs, played through the example with typed commands.
+// The Menu scene's panels and settings, played through the example with typed commands.
 public class MenuTests
 {
 	Player m_player = new Player();

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
-// The network jobs, played between two running copies of the example on 127.0.0.1.
+// Network play between two running copies of the example on 127.0.0.1.
 public class NetworkTests
 {
 	static int FreePort()

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The Game scene's jobs, played from the Menu scene through the example with typed commands.
+// The Game scene's modes, played from the Menu scene through the example with typed commands.
 public class PlayTests
 {
 	Player m_player = new Player();

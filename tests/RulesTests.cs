@@ -5,7 +5,7 @@ using TetrisModel;
 using TetrisModel.Net;
 using Xunit;
 
-// The rules the jobs rest on: attack figures, packages, generators.
+// The rules the game rests on: attack figures, packages, generators.
 public class RulesTests
 {
 	static void Fill(Situation s, int y, params int[] holes)
