@@ -120,14 +120,14 @@ static class Program
 			case "press":
 				var press = arg.Split(' ');
 				Trigger(press[0]).OnPointerDown(new BaseEventData());
-				Wait(press.Length > 1 ? double.Parse(press[1]) : 0.1);
+				Wait(press.Length > 1 ? double.Parse(press[1], System.Globalization.CultureInfo.InvariantCulture) : 0.1);
 				Trigger(press[0]).OnPointerUp(new BaseEventData());
 				break;
 			case "down": Trigger(arg).OnPointerDown(new BaseEventData()); break;
 			case "up": Trigger(arg).OnPointerUp(new BaseEventData()); break;
 			case "drag":
 				var drag = arg.Split(' ');
-				Input.mousePosition = new Vector3(float.Parse(drag[1]), float.Parse(drag[2]), 0);
+				Input.mousePosition = new Vector3(float.Parse(drag[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(drag[2], System.Globalization.CultureInfo.InvariantCulture), 0);
 				Trigger(drag[0]).OnDrag(new BaseEventData());
 				break;
 			case "key":

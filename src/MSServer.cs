@@ -44,7 +44,10 @@ class MSServer : MonoBehaviour
 		NetworkConnectionError err = Network.InitializeServer(1, config.m_listenPort, false);
 
 		if (err != NetworkConnectionError.NoError)
+		{
 			USingleton<Message>.InstanceComponent.Add(err.ToString(), 2.0f);
+			return;
+		}
 
 		MasterServer.RegisterHost(Global.g_gameType, m_name.text, m_comment.text);
 	}

@@ -61,6 +61,10 @@ public class MenuTests
 		Assert.Contains("\"m_zones\":[3,2,2,6,4,5,0,1]", c);
 		Assert.Contains("\"m_zoneLeftPos\":{\"m_x\":120,\"m_y\":40}", c);
 		Assert.Contains("m_zones[3] [Zone3] Around", m_player.Play("click m_option;click m_inputMethod;show", "--handheld"));
+		// a point with decimals reads the same where the locale writes a decimal comma
+		m_player.m_locale = "de_DE.UTF-8";
+		m_player.Play("click m_option;click m_inputMethod;drag m_zoneLeftPanel 133.4 57.6;click m_back;click m_back", "--handheld");
+		Assert.Contains("\"m_zoneLeftPos\":{\"m_x\":130,\"m_y\":50}", Regex.Replace(m_player.Config, @"\s", ""));
 	}
 
 	[Fact]
@@ -75,6 +79,10 @@ public class MenuTests
 		o = m_player.Play("click m_option;click m_tuning;click m_default;show;click m_back;click m_back");
 		Assert.Contains("m_lockDelay: 0.50", o);
 		Assert.Contains("\"m_sync\":0", Regex.Replace(m_player.Config, @"\s", ""));
+		// a hold with decimals lasts as long where the locale writes a decimal comma
+		m_player.m_locale = "de_DE.UTF-8";
+		m_player.Play("click m_option;click m_tuning;press m_lockDelay.m_plus 0.5;click m_back;click m_back");
+		Assert.Matches("\"m_lockDelay\":0\\.[5-9]", Regex.Replace(m_player.Config, @"\s", ""));
 	}
 
 	[Fact]

@@ -6,6 +6,8 @@ using System.IO;
 public class Player
 {
 	public string m_data = Path.Combine(Path.GetTempPath(), "tetrispure-test-" + Guid.NewGuid().ToString("N"));
+	// the locale the copy runs under, or the machine's
+	public string m_locale;
 
 	public string Config { get { return File.ReadAllText(Path.Combine(m_data, "gameconfig.json")); } }
 
@@ -15,6 +17,7 @@ public class Player
 		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
 		foreach (var a in args) info.ArgumentList.Add(a);
 		info.Environment["TETRISPURE_DATA"] = m_data;
+		if (m_locale != null) info.Environment["LC_ALL"] = m_locale;
 		using (var p = Process.Start(info))
 		{
 			var err = p.StandardError.ReadToEndAsync();

@@ -101,6 +101,8 @@ public class RulesTests
 	[Fact]
 	public void PackagesRoundTrip()
 	{
+		// a package's bytes are what it wrote: its id and one int
+		Assert.Equal(5, Pkg.ToBytes(new PkgJunk(3)).Length);
 		var tuning = new Tuning { m_readyDelay = 1.5, m_preview = 5, m_startDelay = 0.1, m_instant = true, m_dasDelay = 0.3, m_lockDelay = 0.7, m_clearDelay = 0.2,
 			m_minoGenType = MinoGenType.History4, m_holeGenMethod = HoleGenMethod.GenPerLine, m_holeGenType = HoleGenType.DiffEvery2, m_sync = 3 };
 		tuning.m_inputSpeed = new DVec2(30, 20);

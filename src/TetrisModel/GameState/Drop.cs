@@ -193,7 +193,7 @@ namespace TetrisModel.GameState {
             int index = Array.FindIndex(plot, p => pred(p));
             if (index == 0) {
                 if (situation.m_tetris.m_pos.m_y < targetPos.m_y) {
-                    return Move(new Vec2(0, targetPos.m_y));
+                    return Move(new Vec2(situation.m_tetris.m_pos.m_x, targetPos.m_y));
                 } else {
                     return situation.m_tetris.m_pos;
                 }

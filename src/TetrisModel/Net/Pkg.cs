@@ -90,7 +90,7 @@ namespace TetrisModel.Net
 			using (MemoryStream ms = new MemoryStream()) {
 				using (BinaryWriter w = new BinaryWriter(ms)) {
 					Write (w, p);
-					return ms.GetBuffer ();
+					return ms.ToArray ();
 				}
 			}
 		}
